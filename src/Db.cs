@@ -13,12 +13,12 @@ namespace ZensaZa
     class Db
     {
         #region dbInit
-        string dbServer = "db.clinic-host.example";
-        string dbUsernameRead = "<DB_READ_USER>";
-        string dbPasswordRead = "<DB_READ_PASSWORD>";
-        string dbName = "<DB_NAME>";
-        string dbUsernameWrite = "<DB_WRITE_USER>";
-        string dbPasswordWrite = "<DB_WRITE_PASSWORD>";
+        string dbServer = System.Configuration.ConfigurationManager.AppSettings["dbServer"];
+        string dbUsernameRead = System.Configuration.ConfigurationManager.AppSettings["dbUsernameRead"];
+        string dbPasswordRead = System.Configuration.ConfigurationManager.AppSettings["dbPasswordRead"];
+        string dbName = System.Configuration.ConfigurationManager.AppSettings["dbName"];
+        string dbUsernameWrite = System.Configuration.ConfigurationManager.AppSettings["dbUsernameWrite"];
+        string dbPasswordWrite = System.Configuration.ConfigurationManager.AppSettings["dbPasswordWrite"];
         MySqlConnection connRead;
         MySqlConnection connWrite;
         #endregion

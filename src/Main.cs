@@ -735,10 +735,10 @@ namespace ZensaZa
             PdfSharp.Pdf.PdfPage page = document.AddPage();
             var gfx = PdfSharp.Drawing.XGraphics.FromPdfPage(page, PdfSharp.Drawing.XGraphicsUnit.Millimeter);
             PdfSharp.Drawing.Layout.XTextFormatter tf = new PdfSharp.Drawing.Layout.XTextFormatter(gfx);
-            PdfSharp.Drawing.XFont charteFont =  new PdfSharp.Drawing.XFont("Verdana", 10, PdfSharp.Drawing.XFontStyle.BoldItalic);
-            PdfSharp.Drawing.XFont itemFont = new PdfSharp.Drawing.XFont("Verdana", 4, PdfSharp.Drawing.XFontStyle.Regular);
-            PdfSharp.Drawing.XFont subTitleFont = new PdfSharp.Drawing.XFont("Verdana", 4, PdfSharp.Drawing.XFontStyle.Bold);
-            PdfSharp.Drawing.XFont titleFont = new PdfSharp.Drawing.XFont("Verdana", 5, PdfSharp.Drawing.XFontStyle.Bold);
+            PdfSharp.Drawing.XFont charteFont =  new PdfSharp.Drawing.XFont("Verdana", 10, PdfSharp.Drawing.XFontStyleEx.BoldItalic);
+            PdfSharp.Drawing.XFont itemFont = new PdfSharp.Drawing.XFont("Verdana", 4, PdfSharp.Drawing.XFontStyleEx.Regular);
+            PdfSharp.Drawing.XFont subTitleFont = new PdfSharp.Drawing.XFont("Verdana", 4, PdfSharp.Drawing.XFontStyleEx.Bold);
+            PdfSharp.Drawing.XFont titleFont = new PdfSharp.Drawing.XFont("Verdana", 5, PdfSharp.Drawing.XFontStyleEx.Bold);
 
             int yPosition = 10;
             int characterPerLine = 80;

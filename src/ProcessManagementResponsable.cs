@@ -1,3 +1,5 @@
+using PdfSharp;
+
 namespace ZensaZa
 {
     public partial class ProcessManagementResponsable : Form
@@ -156,8 +158,8 @@ namespace ZensaZa
                 PdfSharp.Drawing.XGraphics gfx = PdfSharp.Drawing.XGraphics.FromPdfPage(page, PdfSharp.Drawing.XGraphicsUnit.Millimeter);
 
                 // Create fonts
-                PdfSharp.Drawing.XFont fontMedium = new PdfSharp.Drawing.XFont(fontName, fontSizeMedium, PdfSharp.Drawing.XFontStyle.BoldItalic);
-                PdfSharp.Drawing.XFont fontSmall = new PdfSharp.Drawing.XFont(fontName, fontSizeSmall, PdfSharp.Drawing.XFontStyle.Regular);
+                PdfSharp.Drawing.XFont fontMedium = new PdfSharp.Drawing.XFont(fontName, fontSizeMedium, PdfSharp.Drawing.XFontStyleEx.BoldItalic);
+                PdfSharp.Drawing.XFont fontSmall = new PdfSharp.Drawing.XFont(fontName, fontSizeSmall, PdfSharp.Drawing.XFontStyleEx.Regular);
 
                 // Draw the text
                 gfx.DrawString("ZensaZa", fontMedium, PdfSharp.Drawing.XBrushes.Black, new PdfSharp.Drawing.XRect(15, 10, width - 10, height/3), PdfSharp.Drawing.XStringFormats.Center);

@@ -77,7 +77,7 @@ namespace ZensaZa
 
 
 
-        public static void sendEmail(string toName,string toEmail, string subject, string content, string[] attachmentPath)
+        public static void sendEmail(string toName,string toEmail, string subject, string content, params string[] attachmentPath)
         {
             MimeMessage message = new MimeMessage();
             message.From.Add(new MailboxAddress("ZensaZa", "info@clinic-mail.example"));
@@ -93,8 +93,8 @@ namespace ZensaZa
 
             using (var emailClient = new SmtpClient())
             {
-                emailClient.Connect("mail.infomaniak.com", 587, MailKit.Security.SecureSocketOptions.StartTls);
-                emailClient.Authenticate("info@clinic-mail.example", "SMTP_PASSWORD_PLACEHOLDER");
+                emailClient.Connect(System.Configuration.ConfigurationManager.AppSettings["smtpHost"], 587, MailKit.Security.SecureSocketOptions.StartTls);
+                emailClient.Authenticate("info@clinic-mail.example", System.Configuration.ConfigurationManager.AppSettings["smtpPassword"]);
                 emailClient.Send(message);
                 emailClient.Disconnect(true);
             }
