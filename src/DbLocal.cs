@@ -18,7 +18,8 @@ namespace ZensaZa
     public void setDatabaseFile(string cs)
     {
       this.cs = cs;
-      con = new SqliteConnection("Data Source=" + cs);
+      // SQLite gets the path with this system's separator: the callers build it with backslashes.
+      con = new SqliteConnection("Data Source=" + cs.Replace('\\', Path.DirectorySeparatorChar));
       con.Open();
       if (con.State == System.Data.ConnectionState.Closed)
       {
