@@ -2,8 +2,8 @@
 """Stand-in for ZensaZa's outside mail server (SMTP with STARTTLS on port 587).
 
 Built on Debian's python3-aiosmtpd: it offers STARTTLS with a certificate for localhost, accepts
-AUTH (only after STARTTLS) for the password it is given, and writes every message it receives,
-attachments included, as an .eml file into the mail folder.
+AUTH (only after STARTTLS) for the password it is given, takes mail only from a signed-in client,
+and writes every message it receives, attachments included, as an .eml file into the mail folder.
 usage: smtp_server.py CERT KEY MAIL_FOLDER PASSWORD [PORT]
 """
 import os, ssl, sys, time, uuid
@@ -32,7 +32,7 @@ def check_login(server, session, envelope, mechanism, auth_data):
 context = ssl.create_default_context(ssl.Purpose.CLIENT_AUTH)
 context.load_cert_chain(cert, key)
 controller = Controller(SaveMessage(), hostname="127.0.0.1", port=port, server_hostname="localhost",
-                        tls_context=context, require_starttls=True, auth_require_tls=True,
+                        tls_context=context, require_starttls=True, auth_require_tls=True, auth_required=True,
                         authenticator=check_login, decode_data=False)
 controller.start()
 print("SMTP stand-in on port %d, mail in %s" % (port, folder), flush=True)
