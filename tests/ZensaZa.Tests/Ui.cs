@@ -71,7 +71,14 @@ namespace ZensaZa.Tests
                 object answer = answers.Count > 0 ? answers.Dequeue() : null;
                 if (answer is Action<Form> work)
                 {
-                    work(form);
+                    // Mono does not fire a timer again while its tick runs: the windows that the
+                    // work opens are answered by a timer of their own.
+                    using (var nested = new System.Windows.Forms.Timer { Interval = 50 })
+                    {
+                        nested.Tick += (s, e) => Answer();
+                        nested.Start();
+                        work(form);
+                    }
                     if (!form.IsDisposed && form.Visible) form.Close();
                 }
                 else if (answer is string folder)
