@@ -41,7 +41,7 @@ namespace ZensaZa
       user = null;
       try
       {
-        string sql = "SELECT id, hash, passwordMustChange, validateur, name, firstname, email FROM user WHERE email = @Email AND actif IS TRUE;";
+        string sql = "SELECT id, hash, passwordMustChange, validateur, name, firstname, email, responsable FROM user WHERE email = @Email AND actif IS TRUE;";
         if (con.State == System.Data.ConnectionState.Closed)
         {
           con.Open();
@@ -60,6 +60,7 @@ namespace ZensaZa
             user.firstname = reader["firstname"].ToString();
             user.email = email;
             user.isValidateur = Tools.sqliteBool(reader["validateur"].ToString());
+            user.isResponsable = Tools.sqliteBool(reader["responsable"].ToString());
             user.passwordMustChange = Tools.sqliteBool(reader["passwordMustChange"].ToString());
             user.isLocal = true;
             reader.Close();
@@ -346,7 +347,7 @@ namespace ZensaZa
         local = commonMedicamentExistsInLocal(commun.Id);
         if (local != null)
         {
-          if (local.lastUpdate < commun.lastUpdate)
+          if (local.lastUpdate < commun.lastUpdate || commun.deleted)
           {
             //if deleted then disable it else update it
             if (commun.deleted)
@@ -455,7 +456,7 @@ namespace ZensaZa
         {
           File.Delete(commonFolder + "\\Images\\" + id.ToString() + ".png");
         }
-        img.Save(commonFolder + "\\Images\\" + id.ToString() + ".png");
+        img.Save((commonFolder + "\\Images\\" + id.ToString() + ".png").Replace('\\', Path.DirectorySeparatorChar));
       }
 
       return id;
