@@ -136,7 +136,6 @@ namespace ZensaZa
             this.lst_users.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
             | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.lst_users.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.AllCells;
             this.lst_users.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this.lst_users.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
             this.col_name,
@@ -146,6 +145,8 @@ namespace ZensaZa
             this.col_validateur,
             this.col_responsable,
             this.col_id});
+            // Set after the columns: under Mono, sizing while they are added reads cells the new row lacks yet.
+            this.lst_users.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.AllCells;
             this.lst_users.Location = new System.Drawing.Point(6, 6);
             this.lst_users.Name = "lst_users";
             this.lst_users.RowTemplate.Height = 25;
