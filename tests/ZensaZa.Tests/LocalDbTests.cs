@@ -149,6 +149,31 @@ namespace ZensaZa.Tests
         }
 
         [Fact]
+        public void AnOlderLocalDatabaseGainsItsLaterColumnsAndItsUsersSignInWhateverTheCaseOfTheirEmail()
+        {
+            using (var machine = new Machine())
+            {
+                string file = Path.Combine(machine.Common, "zensaZaLocalDb.db");
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "zensaZaLocalDb.db"), file);
+                using (var con = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + file))
+                {
+                    con.Open();
+                    var cmd = con.CreateCommand();
+                    cmd.CommandText = "DROP TABLE user; DROP TABLE step; CREATE TABLE user (id INTEGER PRIMARY KEY AUTOINCREMENT, name TEXT, firstname TEXT, email TEXT, hash TEXT, card TEXT, actif INTEGER, validateur INTEGER);" +
+                        "CREATE TABLE step (id INTEGER PRIMARY KEY AUTOINCREMENT, process INTEGER, question TEXT, action TEXT, position INTEGER, disabled INTEGER);" +
+                        "INSERT INTO user (name, firstname, email, hash, actif, validateur) VALUES ('Nom', 'Olga', 'olga@pharma.ch', @Hash, 1, 0);";
+                    cmd.Parameters.AddWithValue("@Hash", DbLocal.calculateHash("1", "pw"));
+                    cmd.ExecuteNonQuery();
+                }
+                var ui = Ui.Run(() => SignIn("  OLGA@Pharma.ch ", "pw"), Close);
+
+                Assert.Equal(new[] { "Main" }, ui.Windows);
+                Assert.Equal("0", Column(machine, "responsable", "1"));
+                Assert.Equal("0", Column(machine, "passwordMustChange", "1"));
+            }
+        }
+
+        [Fact]
         public void ResponsableManagesTheUsersAndTheirCards()
         {
             using (var machine = new Machine())
