@@ -164,12 +164,12 @@ namespace ZensaZa
                 if (pan_process.Visible)
                 {
                     lab_nom_produit.Text = (cb_produits.SelectedItem as Medicament).Nom.ToString();
-                    // The product image is images\<Id>.png; when it is absent, the picture box is
+                    // The product image is Images\<Id>.png; when it is absent, the picture box is
                     // hidden.
-                    string picPath = commonStorage + "\\images\\" + (cb_produits.SelectedItem as Medicament).Id + ".png";
+                    string picPath = commonStorage + "\\Images\\" + (cb_produits.SelectedItem as Medicament).Id + ".png";
                     if (File.Exists(picPath))
                     {
-                        pic_produit.Image = Image.FromFile(picPath);
+                        pic_produit.Image = Image.FromFile(picPath.Replace('\\', Path.DirectorySeparatorChar));
                         pic_produit.Visible = true;
                     }
                     else
