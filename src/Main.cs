@@ -710,12 +710,14 @@ namespace ZensaZa
                     newName = fileName;
                 }
                 // ProcessStartInfo.UseShellExecute defaults to false on .NET 6, so it must be set
-                // for a PDF to open.
+                // for a PDF to open. Mono 6.6 and later no longer hand a document to xdg-open
+                // (mono/mono#17204), so away from Windows xdg-open is started with the path.
                 using (System.Diagnostics.Process printProcess = new System.Diagnostics.Process())
                 {
                     printProcess.StartInfo = new ProcessStartInfo
                     {
-                        FileName = newName,
+                        FileName = Path.DirectorySeparatorChar == '\\' ? newName : "xdg-open",
+                        Arguments = Path.DirectorySeparatorChar == '\\' ? "" : "\"" + newName.Replace('\\', '/') + "\"",
                         UseShellExecute = true // Utilise le programme par défaut associé au fichier
                     };
                     printProcess.Start();
