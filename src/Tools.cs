@@ -87,7 +87,8 @@ namespace ZensaZa
             bodyBuilder.TextBody = content;
             for (int i = 0; i < attachmentPath.Length; i++)
             {
-                bodyBuilder.Attachments.Add(attachmentPath[i]);
+                // The attachment takes the file's name, so the path gets this system's separator: the callers build it with backslashes.
+                bodyBuilder.Attachments.Add(attachmentPath[i].Replace('\\', Path.DirectorySeparatorChar));
             }
             message.Body = bodyBuilder.ToMessageBody();
 
