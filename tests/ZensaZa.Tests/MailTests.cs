@@ -142,6 +142,85 @@ namespace ZensaZa.Tests
             }
         }
 
+        [Fact]
+        public void NewCardIsMailedAsAPdfStoredAsAHashAndSignsTheUserInCardMode()
+        {
+            ApplicationConfiguration.Initialize();
+            using (var machine = new Machine())
+            {
+                string id = machine.AddLocalUser("bruno@pharma.example", "x");
+                Ui ui = null;
+                var mails = Machine.MailsDuring(() => ui = Ui.Run(() =>
+                {
+                    var form = UsersTab(machine, "bruno@pharma.example");
+                    Ui.Call(form, "bt_carte_Click", null, EventArgs.Empty);
+                    form.Close();
+                }, DialogResult.OK));
+
+                Assert.Equal(new[] { "ZensaZa a envoyé la carte par email." }, ui.Messages);
+                var mail = Assert.Single(mails);
+                Assert.Equal("bruno@pharma.example", mail.To.Mailboxes.Single().Address);
+                var pdf = (MimeKit.MimePart)Assert.Single(mail.Attachments);
+                Assert.Equal("PrénomNombrunoCard.pdf", pdf.FileName);
+                Assert.Empty(Directory.GetFiles(machine.Common, "*.pdf"));
+                string file = Path.Combine(machine.Common, "card.pdf");
+                using (var stream = File.Create(file)) pdf.Content.DecodeTo(stream);
+                var pdftotext = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", file + " -")
+                    { UseShellExecute = false, RedirectStandardOutput = true, StandardOutputEncoding = System.Text.Encoding.UTF8 });
+                Assert.Contains("Prénom Nombruno", pdftotext.StandardOutput.ReadToEnd());
+                pdftotext.WaitForExit();
+                string code = ReadBarCode(file);
+                Assert.Matches("^\\*[1-9A-NP-Z]{8}\\*$", code);
+                code = code.Trim('*');
+                Assert.Equal(new[] { Tools.CreateMD5(Tools.salt + id + code) }, LocalUser(machine, id, "card"));
+
+                bool signedIn = false;
+                string label = null;
+                User myself = null;
+                ui = Ui.Run(() =>
+                {
+                    var form = new login();
+                    label = Ui.Field<RichTextBox>(form, "label2").Text;
+                    Ui.Field<MaskedTextBox>(form, "tb_password").Text = code;
+                    signedIn = (bool)Ui.Call(form, "processLogin", machine.Common);
+                    myself = Ui.Field<User>(form, "myself");
+                    form.Dispose();
+                });
+                Assert.Equal("Scannez votre carte", label);
+                Assert.True(signedIn);
+                Assert.Equal("bruno@pharma.example", myself.email);
+                Assert.Empty(ui.Windows);
+            }
+        }
+
+        private const string Code39 = "1wnnwnnnnw 2nnwwnnnnw 3wnwwnnnnn 4nnnwwnnnw 5wnnwwnnnn 6nnwwwnnnn 7nnnwnnwnw 8wnnwnnwnn 9nnwwnnwnn "
+            + "Awnnnnwnnw Bnnwnnwnnw Cwnwnnwnnn Dnnnnwwnnw Ewnnnwwnnn Fnnwnwwnnn Gnnnnnwwnw Hwnnnnwwnn Innwnnwwnn Jnnnnwwwnn "
+            + "Kwnnnnnnww Lnnwnnnnww Mwnwnnnnwn Nnnnnwnnww Pnnwnwnnwn Qnnnnnnwww Rwnnnnnwwn Snnwnnnwwn Tnnnnwnwwn Uwwnnnnnnw "
+            + "Vnwwnnnnnw Wwwwnnnnnn Xnwnnwnnnw Ywwnnwnnnn Znwwnwnnnn *nwnnwnwnn";
+
+        /// <summary>Reads the Code 3 of 9 bars (filled rectangles 15 high) of a PDF page back into their text.</summary>
+        private static string ReadBarCode(string pdf)
+        {
+            var page = PdfSharp.Pdf.IO.PdfReader.Open(pdf, PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import).Pages[0];
+            string content = System.Text.Encoding.ASCII.GetString(page.Contents.CreateSingleContent().Stream.UnfilteredValue);
+            var bars = Regex.Matches(content, @"([\d.]+) [\d.]+ ([\d.]+) 15 re").Cast<Match>()
+                .Select(m => new[] { double.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture), double.Parse(m.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture) }).ToList();
+            double wide = (bars.Min(b => b[1]) + bars.Max(b => b[1])) / 2;
+            string text = "";
+            for (int c = 0; c + 5 <= bars.Count; c += 5)
+            {
+                string pattern = "";
+                for (int j = c; j < c + 5; j++)
+                {
+                    pattern += bars[j][1] > wide ? "w" : "n";
+                    if (j < c + 4) pattern += bars[j + 1][0] - bars[j][0] - bars[j][1] > wide ? "w" : "n";
+                }
+                int at = Code39.IndexOf(pattern);
+                text += at > 0 ? Code39[at - 1] : '?';
+            }
+            return text;
+        }
+
         private static string[] LocalUser(Machine machine, string id, params string[] columns)
         {
             using (var con = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + Path.Combine(machine.Common, "zensaZaLocalDb.db")))
