@@ -221,6 +221,42 @@ namespace ZensaZa.Tests
             return text;
         }
 
+        [Fact]
+        public void AFailingStatementMailsItsErrorReportAndTheJobGoesOn()
+        {
+            using (var machine = new Machine())
+            {
+                machine.AddLocalUser("mail-err@test.example", "Local-1");
+                try
+                {
+                    // A common account whose stored hash is not base64: checking it throws inside Db.checkUser.
+                    Machine.Sql("INSERT INTO user (email, hash) VALUES ('mail-err@test.example', 'pas du base64')");
+                    bool signedIn = false;
+                    User myself = null;
+                    var mails = Machine.MailsDuring(() => Ui.Run(() =>
+                    {
+                        var form = new login();
+                        Ui.Field<TextBox>(form, "tb_user").Text = "mail-err@test.example";
+                        Ui.Field<MaskedTextBox>(form, "tb_password").Text = "Local-1";
+                        signedIn = (bool)Ui.Call(form, "processLogin", machine.Common);
+                        myself = Ui.Field<User>(form, "myself");
+                        form.Dispose();
+                    }));
+
+                    var mail = Assert.Single(mails);
+                    Assert.Equal("info@medical-support.example", mail.To.Mailboxes.Single().Address);
+                    Assert.Equal("Erreur ligne 86 Db.cs", mail.Subject);
+                    Assert.Contains("checkPassword", mail.TextBody);
+                    Assert.True(signedIn);
+                    Assert.True(myself.isLocal);
+                }
+                finally
+                {
+                    Machine.Sql("DELETE FROM user WHERE email = 'mail-err@test.example'");
+                }
+            }
+        }
+
         private static string[] LocalUser(Machine machine, string id, params string[] columns)
         {
             using (var con = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + Path.Combine(machine.Common, "zensaZaLocalDb.db")))
