@@ -859,9 +859,10 @@ namespace ZensaZa
 
         private void lst_steps_RowStateChanged(object sender, DataGridViewRowStateChangedEventArgs e) //Active the only button only if one and only one row is selected
         {
-            // The button becomes visible on a Selected change, and any other state change on any
-            // row hides it. It therefore follows the most recent row event.
-            bt_delete_steps.Visible = (e.StateChanged == DataGridViewElementStates.Selected); //There is no mouse click event on rows, but a row statr changed event which contain the info "selected" or "unselected"
+            // The button becomes visible on a row event that carries Selected, and any other
+            // row event hides it. It therefore follows the most recent row event. .NET passes the
+            // one flag that changed, Mono the row's whole new state; the mask reads both.
+            bt_delete_steps.Visible = ((e.StateChanged & DataGridViewElementStates.Selected) != 0); //There is no mouse click event on rows, but a row statr changed event which contain the info "selected" or "unselected"
         }
 
         private void bt_delete_steps_Click(object sender, EventArgs e) //Delete one step
