@@ -449,9 +449,10 @@ namespace ZensaZa
 
                     // The indication box goes below the last group. 105 reserves its height, and
                     // the 250 beyond that leaves room for the validator fields and the save
-                    // button.
+                    // button. Its width is set here too: under Mono the anchored box otherwise comes
+                    // out 0 wide once pan_process is shown.
                     lab_commentaire.Location = new Point(2, my_y);
-                    comments.Location = new Point(2, my_y + 15);
+                    comments.Bounds = new Rectangle(2, my_y + 15, anchoPanel, 100);
                     my_y += 105;
 
                     pan_process.Height = my_y + 250;

@@ -101,6 +101,7 @@ namespace ZensaZa.Tests
                         Assert.True(Find(main, oui[3]).Visible && Find(main, oui[3]).Enabled);
                         Oui(main, 3);
                         Assert.True(Ui.Field<RichTextBox>(main, "comments").Visible && Find(main, "fin").Visible && Ui.Field<TextBox>(main, "tb_validateur_email").Visible);
+                        Assert.Equal(Find(main, "fin").Width, Ui.Field<RichTextBox>(main, "comments").Width);
                         Oui(main, 1);
                         Assert.False(Ui.Field<RichTextBox>(main, "comments").Visible || Ui.Field<TextBox>(main, "tb_validateur_email").Visible);
                         Assert.True(Find(main, oui[3]).Visible);
