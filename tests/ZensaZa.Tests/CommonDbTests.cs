@@ -31,6 +31,28 @@ namespace ZensaZa.Tests
             }
         }
 
+        [Fact]
+        public void UpdateCheckReadsACommaAsADotAndAnUnreadableVersionAsNewer()
+        {
+            Machine.Sql("CREATE TABLE software_version_saved AS SELECT * FROM software_version");
+            try
+            {
+                Machine.Sql("INSERT INTO software_version (value, date) VALUES ('1,22', '2099-01-01')");
+                var (exit, output) = Scenarios.Start("update-check", "1.21");
+                Assert.Equal(0, exit);
+                Assert.Contains("NewVersionAvailable", output);
+
+                Machine.Sql("DELETE FROM software_version");
+                (exit, output) = Scenarios.Start("update-check", "1.21");
+                Assert.Equal(0, exit);
+                Assert.Contains("NewVersionAvailable", output);
+            }
+            finally
+            {
+                Machine.Sql("DELETE FROM software_version; INSERT INTO software_version SELECT * FROM software_version_saved; DROP TABLE software_version_saved");
+            }
+        }
+
         static string Hash(string password)
         {
             byte[] salt = new byte[16];
@@ -244,6 +266,34 @@ namespace ZensaZa.Tests
                 Assert.Equal("12 / B- / 0 / 0 / 0|Base|12,34,56|0 / 0|Enceinte ?|Non|1|0", copy);
                 Assert.StartsWith("12 / B- / 1 / ", Stored("Cdb Copie"));
                 Assert.Equal("12 / B- / 0 / 0 / 0|Base|12,34,56|0 / 0|Enceinte ?|Non|1|0", Stored("Cdb Base"));
+            }
+            finally
+            {
+                DeleteProducts();
+            }
+        }
+
+        [Fact]
+        public void FixedBlocsCannotBeRenamedMovedOrDeletedAndClosingOffersToSave()
+        {
+            bool locked = false;
+            try
+            {
+                var ui = Ui.Run(() =>
+                {
+                    var pm = new ProcessManagement(new User { isSuperUser = true });
+                    pm.Show();
+                    Press(pm, "bt_add_medicament");
+                    Ui.Field<TabControl>(pm, "tabs").SelectedIndex = 1;
+                    locked = Ui.Field<TextBox>(pm, "tb_nom_bloc").ReadOnly && !new[] { "bt_bloc_left", "bt_bloc_right", "bt_delete_box" }.Any(b => Ui.Field<Button>(pm, b).Visible);
+                    Press(pm, "bt_delete_box");
+                    AddStep(pm, "Conseiller un suivi", "", false, false);
+                    Done(pm);
+                }, (Action<Form>)(f => Name(f, "Cdb Fixe")), DialogResult.Yes);
+
+                Assert.True(locked);
+                Assert.Equal(new[] { "Vous n'avez pas sauvé vos dernières modifications.\nVoulez-vous les sauver ?" }, ui.Messages);
+                Assert.EndsWith("1|Indications de fin||0;2|Informations complémentaires||1 / 1|Délivrer le médicament avec la posologie usuelle||0|0;1|Conseiller un suivi||0|0", Stored("Cdb Fixe"));
             }
             finally
             {
