@@ -35,7 +35,7 @@ namespace ZensaZa.Tests
                 timer.Start();
                 try { action(); }
                 catch (Exception ex) { failure = ex; }
-                finally { timer.Stop(); timer.Dispose(); }
+                finally { timer.Stop(); timer.Dispose(); ui.DisposeMessageBoxes(); }
             });
             thread.IsBackground = true;
             thread.SetApartmentState(ApartmentState.STA);
@@ -49,6 +49,19 @@ namespace ZensaZa.Tests
                 throw new Exception("The UI failed: " + failure.Message, failure);
             }
             return ui;
+        }
+
+        /// <summary>
+        /// Mono leaves a message box undisposed. Finalized when the runner unloads the tests, it lays
+        /// out its owner, whose font may be finalized already: that fails and the unload times out.
+        /// </summary>
+        private void DisposeMessageBoxes()
+        {
+            foreach (Form form in seen.Where(f => !f.IsDisposed && MessageText(f) != null))
+            {
+                try { form.Dispose(); }
+                catch (Exception) { GC.SuppressFinalize(form); }
+            }
         }
 
         private void Answer()
