@@ -71,11 +71,12 @@ namespace ZensaZa.Tests
                 Ui.Field<Control>(form, "tb_user").Text = email;
                 Ui.Field<Control>(form, "tb_password").Text = password;
                 Ui.Call(form, "bt_login_Click", null, EventArgs.Empty);
+                DisposeDialogs();
             }, answers);
         }
 
-        /// <summary>Closes the window that login opened; Ui records its type.</summary>
-        static readonly Action<Form> Close = f => { };
+        /// <summary>Closes the window that login opened (Ui records its type); SignIn disposes it.</summary>
+        static readonly Action<Form> Close = f => dialogs.Add(f);
 
         [Fact]
         public void CommonAccountsSignInAsSuperuserOrAsResponsable()
@@ -131,14 +132,19 @@ namespace ZensaZa.Tests
                 "GROUP_CONCAT(IF(s.id IS NULL, NULL, CONCAT_WS('|', p.position, s.question, s.action, s.female, s.male)) ORDER BY p.position, s.position SEPARATOR ';'))" + from, ("@n", name)).ToString();
         }
 
-        /// <summary>The name dialogs that ProcessManagement opens and leaves undisposed. Done disposes them
-        /// while their owner is open (Mono's finalizer fails on a dialog whose owner is gone).</summary>
+        /// <summary>The dialogs that the program opens and leaves undisposed, disposed while their owner is
+        /// open: at the end of the run Mono's finalizer fails on a dialog whose owner went first.</summary>
         static readonly List<Form> dialogs = new List<Form>();
 
-        static void Done(ProcessManagement pm)
+        static void DisposeDialogs()
         {
             dialogs.ForEach(d => d.Dispose());
             dialogs.Clear();
+        }
+
+        static void Done(ProcessManagement pm)
+        {
+            DisposeDialogs();
             pm.Close();
         }
 
@@ -220,6 +226,7 @@ namespace ZensaZa.Tests
                 (Action<Form>)(f => { Name(f, " "); Name(f, "CDB BASE"); Name(f, "Cdb Nouveau"); }), DialogResult.OK, DialogResult.OK,
                 (Action<Form>)(f =>
                 {
+                    dialogs.Add(f);
                     ColorDialog dialog = Ui.Field<ColorDialog>(pm, "colorDialog1");
                     offered = dialog.CustomColors.Contains(Tools.RGBtoInt(12, 34, 56));
                     dialog.Color = Color.FromArgb(200, 100, 50);
