@@ -42,7 +42,9 @@ if [ ! -f "$RUN/smtp-cert.pem" ]; then
   openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj "/CN=localhost" -addext "subjectAltName=DNS:localhost" \
     -keyout "$RUN/smtp-key.pem" -out "$RUN/smtp-cert.pem" >/dev/null 2>&1
 fi
-cert-sync --quiet --user "$RUN/smtp-cert.pem" >/dev/null
+# cert-sync makes the user store hold this list; a new certificate whose subject matches an older
+# one's is removed again by its first pass, so a second pass puts it back (and is a no-op otherwise).
+cert-sync --user "$RUN/smtp-cert.pem" >/dev/null && cert-sync --user "$RUN/smtp-cert.pem" >/dev/null
 if ! (exec 3<>/dev/tcp/127.0.0.1/587) 2>/dev/null; then
   (setsid /usr/bin/python3 stubs/smtp/smtp_server.py "$RUN/smtp-cert.pem" "$RUN/smtp-key.pem" "$RUN/mail" "$(setting smtpPassword)" \
     >"$RUN/smtp.log" 2>&1 &)
