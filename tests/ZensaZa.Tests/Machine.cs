@@ -23,9 +23,21 @@ namespace ZensaZa.Tests
             Directory.CreateDirectory(Common);
             if (installed)
             {
-                Directory.CreateDirectory(AppData);
-                File.WriteAllText(Path.Combine(AppData, "licence.lic"), "");
-                File.WriteAllLines(Path.Combine(AppData, "config.txt"), new[] { "commonStorage=" + Common });
+                // Installed as the program installs itself: the first launch's access request
+                // gives the licence and the folder choice writes config.txt.
+                Ui.Run(() =>
+                {
+                    login form = new login();
+                    Ui.Field<Control>(form, "tb_email").Text = "test@pharmacie.example";
+                    Ui.Field<Control>(form, "tb_nom").Text = "Pharmacie des tests";
+                    Ui.Field<Control>(form, "tb_ville").Text = "Genève";
+                    Ui.Field<Control>(form, "tb_num_tel").Text = "0790000000";
+                    Ui.Call(form, "bt_demander_Click", null, EventArgs.Empty);
+                    form.Dispose();
+                }, DialogResult.No, DialogResult.OK, Common);
+                // The request leaves both licence files open until the program ends: close them.
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
             }
         }
 

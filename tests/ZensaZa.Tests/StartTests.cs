@@ -5,9 +5,10 @@ namespace ZensaZa.Tests
         [Fact]
         public void FirstLaunchOnAnotherComputerJoinsTheCommonFolderAndAsksForARestart()
         {
-            using (var machine = new Machine(installed: false))
+            using (var machine = new Machine())
             {
-                File.WriteAllText(Path.Combine(machine.Common, "licence.lic"), "");
+                // Another computer: the common folder holds the pharmacy's licence, this one has none.
+                Directory.Delete(Machine.AppData, true);
                 var (exit, output) = Scenarios.Start("first-launch-yes", machine.Common);
 
                 Assert.Equal(0, exit);
