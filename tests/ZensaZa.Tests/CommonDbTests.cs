@@ -16,14 +16,10 @@ namespace ZensaZa.Tests
                 Assert.DoesNotContain("NewVersionAvailable", output);
 
                 Machine.Sql("INSERT INTO software_version (value, date) VALUES ('1.22', '2099-01-01')");
-                (exit, output) = Scenarios.Start("update-check", "1.21");
-                Assert.Equal(0, exit);
-                Assert.Contains("NewVersionAvailable", output);
+                AssertNewVersionEndsTheProgram("1.21");
 
                 Machine.Sql("INSERT INTO software_version (value, date) VALUES ('1.10', '2099-02-01')");
-                (exit, output) = Scenarios.Start("update-check", "1.9");
-                Assert.Equal(0, exit);
-                Assert.Contains("NewVersionAvailable", output);
+                AssertNewVersionEndsTheProgram("1.9");
             }
             finally
             {
@@ -38,19 +34,23 @@ namespace ZensaZa.Tests
             try
             {
                 Machine.Sql("INSERT INTO software_version (value, date) VALUES ('1,22', '2099-01-01')");
-                var (exit, output) = Scenarios.Start("update-check", "1.21");
-                Assert.Equal(0, exit);
-                Assert.Contains("NewVersionAvailable", output);
+                AssertNewVersionEndsTheProgram("1.21");
 
                 Machine.Sql("DELETE FROM software_version");
-                (exit, output) = Scenarios.Start("update-check", "1.21");
-                Assert.Equal(0, exit);
-                Assert.Contains("NewVersionAvailable", output);
+                AssertNewVersionEndsTheProgram("1.21");
             }
             finally
             {
                 Machine.Sql("DELETE FROM software_version; INSERT INTO software_version SELECT * FROM software_version_saved; DROP TABLE software_version_saved");
             }
+        }
+
+        /// <summary>The update check, run with this local version, shows NewVersionAvailable and ends the program.</summary>
+        static void AssertNewVersionEndsTheProgram(string localVersion)
+        {
+            var (exit, output) = Scenarios.Start("update-check", localVersion);
+            Assert.Equal(0, exit);
+            Assert.Contains("NewVersionAvailable", output);
         }
 
         static string Hash(string password)

@@ -66,15 +66,10 @@ namespace ZensaZa.Tests
         /// <summary>Runs SQL on the common database as its administrator.</summary>
         public static void Sql(string sql, params (string, object)[] values)
         {
-            using (var con = new MySqlConnection("server=" + Path.Combine(Run, "mariadb.sock") + ";protocol=unix;uid=root;database=" + System.Configuration.ConfigurationManager.AppSettings["dbName"]))
-            {
-                con.Open();
-                var cmd = new MySqlCommand(sql, con);
-                foreach (var (name, value) in values) cmd.Parameters.AddWithValue(name, value);
-                cmd.ExecuteNonQuery();
-            }
+            Scalar(sql, values);
         }
 
+        /// <summary>Runs SQL on the common database as its administrator; returns the first value it reads.</summary>
         public static object Scalar(string sql, params (string, object)[] values)
         {
             using (var con = new MySqlConnection("server=" + Path.Combine(Run, "mariadb.sock") + ";protocol=unix;uid=root;database=" + System.Configuration.ConfigurationManager.AppSettings["dbName"]))
