@@ -26,9 +26,9 @@ namespace ZensaZa
             user.name = lst_users.Rows[e.RowIndex].Cells["col_name"].Value == null ? "" : lst_users.Rows[e.RowIndex].Cells["col_name"].Value.ToString();
             user.firstname = lst_users.Rows[e.RowIndex].Cells["col_firstname"].Value == null ? "" : lst_users.Rows[e.RowIndex].Cells["col_firstname"].Value.ToString();
             user.email = lst_users.Rows[e.RowIndex].Cells["col_email"].Value == null ? "" : lst_users.Rows[e.RowIndex].Cells["col_email"].Value.ToString();
-            user.isActif = lst_users.Rows[e.RowIndex].Cells["col_actif"].Value != null && bool.Parse(lst_users.Rows[e.RowIndex].Cells["col_actif"].Value.ToString());
-            user.isValidateur = lst_users.Rows[e.RowIndex].Cells["col_validateur"].Value != null && bool.Parse(lst_users.Rows[e.RowIndex].Cells["col_validateur"].Value.ToString());
-            user.isResponsable = lst_users.Rows[e.RowIndex].Cells["col_responsable"].Value != null && bool.Parse(lst_users.Rows[e.RowIndex].Cells["col_responsable"].Value.ToString());
+            user.isActif = lst_users.Rows[e.RowIndex].Cells["col_actif"].EditedFormattedValue != null && bool.Parse(lst_users.Rows[e.RowIndex].Cells["col_actif"].EditedFormattedValue.ToString());
+            user.isValidateur = lst_users.Rows[e.RowIndex].Cells["col_validateur"].EditedFormattedValue != null && bool.Parse(lst_users.Rows[e.RowIndex].Cells["col_validateur"].EditedFormattedValue.ToString());
+            user.isResponsable = lst_users.Rows[e.RowIndex].Cells["col_responsable"].EditedFormattedValue != null && bool.Parse(lst_users.Rows[e.RowIndex].Cells["col_responsable"].EditedFormattedValue.ToString());
             user.id = lst_users.Rows[e.RowIndex].Cells["col_id"].Value == null ? "" : lst_users.Rows[e.RowIndex].Cells["col_id"].Value.ToString();
 
             if ((user.id + user.email + user.firstname + user.name) != "")

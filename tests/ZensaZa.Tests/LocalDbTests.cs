@@ -22,6 +22,16 @@ namespace ZensaZa.Tests
             Ui.Call(form, "tb_password_KeyUp", null, new KeyEventArgs(Keys.Enter));
         }
 
+        /// <summary>Ticks a check box as the space key does: the cell is made current and edited, then the name cell is made current.</summary>
+        private static void Tick(DataGridView grid, int row, string column)
+        {
+            grid.Focus();
+            grid.CurrentCell = grid.Rows[row].Cells[column];
+            Ui.Call(grid, "OnKeyDown", new KeyEventArgs(Keys.Space));
+            Ui.Call(grid, "OnKeyUp", new KeyEventArgs(Keys.Space));
+            grid.CurrentCell = grid.Rows[row].Cells["col_name"];
+        }
+
         private static string Column(Machine machine, string column, string id)
         {
             DbLocal db = machine.Local();
@@ -191,11 +201,13 @@ namespace ZensaZa.Tests
                     var grid = Ui.Field<DataGridView>(form, "lst_users");
                     loaded = grid.Rows.Count;
                     Action<int> validated = row => Ui.Call(form, "lst_users_CellValidated", grid, new DataGridViewCellEventArgs(0, row));
-                    int jean = grid.Rows.Add("Dupont", "Jean", "jean@pharma.ch", true, false, false);
+                    int jean = grid.Rows.Add("Dupont", "Jean", "jean@pharma.ch");
                     validated(jean);
                     id = (string)grid.Rows[jean].Cells["col_id"].Value;
                     grid.Rows[jean].Cells["col_firstname"].Value = "Jeanne";
                     validated(jean);
+                    Tick(grid, jean, "col_actif");
+                    Tick(grid, grid.Rows.Cast<DataGridViewRow>().First(r => "ana@pharma.ch".Equals(r.Cells["col_email"].Value)).Index, "col_validateur");
                     validated(grid.Rows.Add("Autre", "Ana", "ana@pharma.ch", true, false, false));
                     grid.ClearSelection();
                     grid.Rows[jean].Selected = true;
@@ -209,6 +221,9 @@ namespace ZensaZa.Tests
                 Assert.Equal(new[] { "MessageBox: Erreur cette email existe déjà", "ScanCarte", "Main" }, ui.Windows);
                 Assert.Equal("Jeanne", Column(machine, "firstname", id));
                 Assert.Equal("jean@pharma.ch", Column(machine, "email", id));
+                DbLocal local = machine.Local();
+                Assert.True(local.checkValidateur("ana@pharma.ch", "pw", out User validateur));
+                local.close();
             }
         }
     }
