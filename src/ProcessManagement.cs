@@ -669,6 +669,7 @@ namespace ZensaZa
             Step oldStep = actualMedicament.processes[tabs.SelectedIndex].steps[positionBefore];
             actualMedicament.processes[tabs.SelectedIndex].steps.RemoveAt(positionBefore); //Do the same on data (deletion)
             actualMedicament.processes[tabs.SelectedIndex].steps.Insert(positionBefore - 1, oldStep); //And addition
+            dirty = true;
         }
 
         private void bt_down_Click(object sender, EventArgs e) //Console bt_up_Click for more...
@@ -696,6 +697,7 @@ namespace ZensaZa
             Step oldStep = actualMedicament.processes[tabs.SelectedIndex].steps[positionBefore];
             actualMedicament.processes[tabs.SelectedIndex].steps.RemoveAt(positionBefore);
             actualMedicament.processes[tabs.SelectedIndex].steps.Insert(positionBefore + 1, oldStep);
+            dirty = true;
         }
 
         private void tb_question_KeyUp(object sender, KeyEventArgs e) //Validation as the enter key is down
@@ -840,6 +842,7 @@ namespace ZensaZa
                 tabs.SelectedIndex = -1; //We do a trick to reselect the moved bloc because the rearrangement changes the selected index...
                 tabs.SelectedIndex = positionbase;
                 tabs.SelectedIndex = positionbase + 1; //...so we select the following bloc and select again the real "curent" one
+                dirty = true;
             }
         }
 
@@ -854,6 +857,7 @@ namespace ZensaZa
                 tabs.SelectedIndex = -1;
                 tabs.SelectedIndex = positionbase;
                 tabs.SelectedIndex = positionbase - 1;
+                dirty = true;
             }
         }
 
@@ -878,6 +882,7 @@ namespace ZensaZa
                         // gone.
                         actualMedicament.processes[tabs.SelectedIndex].steps.RemoveAt(lst_steps.SelectedRows[0].Index);
                         lst_steps.Rows.RemoveAt(lst_steps.SelectedRows[0].Index);
+                        dirty = true;
                     }
                 }
             }

@@ -281,6 +281,33 @@ namespace ZensaZa.Tests
         }
 
         [Fact]
+        public void MovingAStepIsOfferedForSavingOnClosing()
+        {
+            try
+            {
+                Product("Cdb Ordre");
+                Machine.Sql("INSERT INTO step (process, question, action, position) SELECT p.id, 'Allergie ?', 'Non', 1 FROM process p JOIN medicament m ON p.medicament = m.id WHERE m.nom = 'Cdb Ordre'");
+                var ui = Ui.Run(() =>
+                {
+                    var pm = new ProcessManagement(new User { isSuperUser = true });
+                    pm.Show();
+                    ComboBox products = Ui.Field<ComboBox>(pm, "cb_medicament");
+                    products.SelectedIndex = products.Items.IndexOf("Cdb Ordre");
+                    Pick(pm, 0);
+                    Press(pm, "bt_down");
+                    Done(pm);
+                }, DialogResult.Yes);
+
+                Assert.Equal(new[] { "Vous n'avez pas sauvé vos dernières modifications.\nVoulez-vous les sauver ?" }, ui.Messages);
+                Assert.EndsWith(" / 0|Allergie ?|Non|0|0;0|Enceinte ?|Non|1|0", Stored("Cdb Ordre"));
+            }
+            finally
+            {
+                DeleteProducts();
+            }
+        }
+
+        [Fact]
         public void FixedBlocsCannotBeRenamedMovedOrDeletedAndClosingOffersToSave()
         {
             bool locked = false;
