@@ -10,10 +10,10 @@ mkdir -p "$RUN"
 setting() { sed -n "s/.*key=\"$1\" value=\"\([^\"]*\)\".*/\1/p" src/App.config; }
 
 # display; a lock or socket left by an Xvfb that is gone (the machine was stopped) is removed first
-if ! kill -0 "$(tr -d ' ' </tmp/.X99-lock 2>/dev/null)" 2>/dev/null; then
+if ! DISPLAY=:99 xdpyinfo >/dev/null 2>&1; then
   rm -f /tmp/.X99-lock /tmp/.X11-unix/X99
   (setsid Xvfb :99 -screen 0 1280x1024x24 >"$RUN/xvfb.log" 2>&1 &)
-  for i in $(seq 50); do [ -e /tmp/.X11-unix/X99 ] && break; sleep 0.2; done
+  for i in $(seq 50); do DISPLAY=:99 xdpyinfo >/dev/null 2>&1 && break; sleep 0.2; done
 fi
 
 # common database
