@@ -73,7 +73,7 @@ namespace ZensaZa
                 {
                     connectRead();
                 }
-                using (var cmd = new MySqlCommand("SELECT user.id, hash, isSuperUser, passwordMustChange FROM user LEFT JOIN company ON user.company = company.id WHERE user.email LIKE @email;", connRead))
+                using (var cmd = new MySqlCommand("SELECT user.id, hash, isSuperUser, passwordMustChange FROM user LEFT JOIN company ON user.company = company.id WHERE user.email = @email;", connRead))
                 {
                     cmd.Parameters.AddWithValue("@email", email);
                     using (var reader = cmd.ExecuteReader())
@@ -205,9 +205,11 @@ namespace ZensaZa
                 {
                     connectWrite();
                 }
-                MySqlCommand cmd = new MySqlCommand(sql, connWrite);
-                cmd.ExecuteNonQuery();
-                return cmd.LastInsertedId;
+                using (MySqlCommand cmd = new MySqlCommand(sql, connWrite))
+                {
+                    cmd.ExecuteNonQuery();
+                    return cmd.LastInsertedId;
+                }
             }
             catch (Exception e2)
             {
@@ -224,10 +226,13 @@ namespace ZensaZa
                 {
                     connectWrite();
                 }
-                MySqlCommand cmd = new MySqlCommand(sql, connWrite);
-                cmd.Parameters.AddWithValue("@image", image);
+                using (MySqlCommand cmd = new MySqlCommand(sql, connWrite))
+                {
+                    cmd.Parameters.AddWithValue("@image", image);
 
-                cmd.ExecuteNonQuery();
+                    cmd.ExecuteNonQuery();
+                    return cmd.LastInsertedId;
+                }
             }
             catch (Exception e2)
             {

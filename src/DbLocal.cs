@@ -336,6 +336,11 @@ namespace ZensaZa
           //delete file older than one hourr
           File.Delete(commonFolder + "\\updateRunning.txt");
         }
+        else
+        {
+          //a synchronisation began less than one hour ago is still running
+          return false;
+        }
       }
       File.Create(commonFolder + "\\updateRunning.txt").Close();
 
@@ -457,6 +462,7 @@ namespace ZensaZa
           File.Delete(commonFolder + "\\Images\\" + id.ToString() + ".png");
         }
         img.Save((commonFolder + "\\Images\\" + id.ToString() + ".png").Replace('\\', Path.DirectorySeparatorChar));
+        img.Dispose();
       }
 
       return id;
@@ -639,7 +645,7 @@ namespace ZensaZa
       }
       finally
       {
-        reader.Close();
+        reader?.Close();
       }
 
       validateur = null;

@@ -96,7 +96,7 @@ namespace ZensaZa
 
         private void bt_mot_de_passe_Click(object sender, EventArgs e)
         {
-            if (this.lst_users.SelectedRows.Count == 1)
+            if (this.lst_users.SelectedRows.Count == 1 && this.lst_users.SelectedRows[0].Cells["col_id"].Value != null)
             {
                 if(lst_users.SelectedRows[0].Cells["col_email"].Value == null || !Tools.IsValidEmail(this.lst_users.SelectedRows[0].Cells["col_email"].Value.ToString()))
                 {
@@ -119,7 +119,7 @@ namespace ZensaZa
 
         private void bt_carte_Click(object sender, EventArgs e)
         {
-            if (this.lst_users.SelectedRows.Count == 1)
+            if (this.lst_users.SelectedRows.Count == 1 && this.lst_users.SelectedRows[0].Cells["col_id"].Value != null)
             {
                 if (lst_users.SelectedRows[0].Cells["col_email"].Value == null || !Tools.IsValidEmail(this.lst_users.SelectedRows[0].Cells["col_email"].Value.ToString()))
                 {
@@ -142,6 +142,7 @@ namespace ZensaZa
                 if (!dbLocal.isCardUnique(user.card))
                 {
                     MessageBox.Show("Impossible de générer une nouvelle carte, veuillez essayer plus tard", "Erreur", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
                 }
 
                 //PDF Generation
@@ -189,14 +190,14 @@ namespace ZensaZa
 
         private void bt_carte_acces_existante_Click(object sender, EventArgs e)
         {
-            if (this.lst_users.SelectedRows.Count == 1)
+            if (this.lst_users.SelectedRows.Count == 1 && this.lst_users.SelectedRows[0].Cells["col_id"].Value != null)
             {
                 string userId = this.lst_users.SelectedRows[0].Cells["col_id"].Value.ToString();
                 User user = new User();
                 user.id = userId;
                 user.name = lst_users.SelectedRows[0].Cells["col_name"].Value == null ? "" : lst_users.SelectedRows[0].Cells["col_name"].Value.ToString();
                 user.firstname = lst_users.SelectedRows[0].Cells["col_firstname"].Value == null ? "" : lst_users.SelectedRows[0].Cells["col_firstname"].Value.ToString();
-                user.email = lst_users.SelectedRows[0].Cells["col_email"].Value.ToString();
+                user.email = lst_users.SelectedRows[0].Cells["col_email"].Value == null ? "" : lst_users.SelectedRows[0].Cells["col_email"].Value.ToString();
                 ScanCarte scanCarte = new ScanCarte();
                 scanCarte.ShowDialog();
                 string cardRaw = scanCarte.getCarte();

@@ -103,6 +103,10 @@ namespace ZensaZa.Tests
 
                     ui = SignIn("cdb-super@test.example", "wrong", DialogResult.OK);
                     Assert.Equal(new[] { "Erreur, l'authentification n'est pas valide" }, ui.Messages);
+
+                    // Another address, with an underscore where the account has a hyphen, is not that account.
+                    ui = SignIn("cdb_resp@test.example", "Resp-1", DialogResult.OK);
+                    Assert.Equal(new[] { "Erreur, l'authentification n'est pas valide" }, ui.Messages);
                 }
                 finally
                 {

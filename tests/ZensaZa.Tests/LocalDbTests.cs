@@ -193,6 +193,7 @@ namespace ZensaZa.Tests
                 string id = null;
                 int loaded = 0;
                 Action<Form> scan = f => Ui.Field<MaskedTextBox>(f, "tb_valeur").Text = "7777";
+                Action<Form> scanOther = f => Ui.Field<MaskedTextBox>(f, "tb_valeur").Text = "8888";
                 var ui = Ui.Run(() =>
                 {
                     var form = new ProcessManagementResponsable(new User { id = rita, email = "rita@pharma.ch", isResponsable = true, isLocal = true }, machine.Common);
@@ -208,17 +209,33 @@ namespace ZensaZa.Tests
                     validated(jean);
                     Tick(grid, jean, "col_actif");
                     Tick(grid, grid.Rows.Cast<DataGridViewRow>().First(r => "ana@pharma.ch".Equals(r.Cells["col_email"].Value)).Index, "col_validateur");
-                    validated(grid.Rows.Add("Autre", "Ana", "ana@pharma.ch", true, false, false));
+                    int unsaved = grid.Rows.Add("Autre", "Ana", "ana@pharma.ch", true, false, false);
+                    validated(unsaved);
+                    int sans = grid.Rows.Add("Sans", "Courriel", null, true);
+                    validated(sans);
+                    // A row that is no user's yet (refused above, or the blank new row) gets neither a password nor a card.
+                    grid.ClearSelection();
+                    grid.Rows[unsaved].Selected = true;
+                    Ui.Call(form, "bt_carte_acces_existante_Click", null, EventArgs.Empty);
+                    Ui.Call(form, "bt_mot_de_passe_Click", null, EventArgs.Empty);
+                    Ui.Call(form, "bt_carte_Click", null, EventArgs.Empty);
+                    grid.ClearSelection();
+                    grid.Rows[grid.NewRowIndex].Selected = true;
+                    Ui.Call(form, "bt_carte_acces_existante_Click", null, EventArgs.Empty);
                     grid.ClearSelection();
                     grid.Rows[jean].Selected = true;
                     Ui.Call(form, "bt_carte_acces_existante_Click", null, EventArgs.Empty);
+                    grid.ClearSelection();
+                    grid.Rows[sans].Selected = true;
+                    Ui.Call(form, "bt_carte_acces_existante_Click", null, EventArgs.Empty);
                     form.Close();
-                    login card = new login();
-                    Scan(card, "7777");
-                }, DialogResult.OK, scan, Close);
+                    Scan(new login(), "7777");
+                    Scan(new login(), "8888");
+                }, DialogResult.OK, DialogResult.OK, DialogResult.OK, scan, scanOther, Close, Close);
 
                 Assert.Equal(3, loaded);
-                Assert.Equal(new[] { "MessageBox: Erreur cette email existe déjà", "ScanCarte", "Main" }, ui.Windows);
+                Assert.Equal(new[] { "MessageBox: Erreur cette email existe déjà", "MessageBox: Vous devez sélectionner la ligne d'un utilisateur",
+                    "MessageBox: Vous devez sélectionner la ligne d'un utilisateur", "ScanCarte", "ScanCarte", "Main", "Main" }, ui.Windows);
                 Assert.Equal("Jeanne", Column(machine, "firstname", id));
                 Assert.Equal("jean@pharma.ch", Column(machine, "email", id));
                 DbLocal local = machine.Local();

@@ -22,6 +22,12 @@ namespace ZensaZa.Tests
                 string id = AddProduct("Sync" + Tag, "B+", 12, Png(4, 3), Steps);
                 try
                 {
+                    // A synchronisation that another computer began less than an hour ago is left to it; an older one had stopped.
+                    string marker = Path.Combine(machine.Common, "updateRunning.txt");
+                    File.WriteAllText(marker, "");
+                    Open(machine, user, main => { });
+                    Assert.Empty(LocalRows(machine, "SELECT id FROM medicament WHERE source_id = @s", id));
+                    File.SetLastWriteTime(marker, DateTime.Now.AddHours(-2));
                     Open(machine, user, main => { });
                     List<string> rows = LocalRows(machine, "SELECT m.category, m.age_min, p.name, s.question, s.female, s.male FROM medicament m JOIN process p ON p.medicament = m.id JOIN step s ON s.process = p.id WHERE m.source_id = @s AND m.disabled IS NOT TRUE ORDER BY p.position, s.position", id);
                     Assert.Equal(new[] { "B+|12|Contrôle|Question commune|0|0", "B+|12|Contrôle|Question femme|1|0", "B+|12|Contrôle|Question homme|0|1", "B+|12|Indications de fin|Conseil de fin|0|0" }, rows);
