@@ -167,6 +167,8 @@ namespace ZensaZa
                     // The product image is Images\<Id>.png; when it is absent, the picture box is
                     // hidden.
                     string picPath = commonStorage + "\\Images\\" + (cb_produits.SelectedItem as Medicament).Id + ".png";
+                    // The picture shown so far is released (and its file with it); the blank one is kept.
+                    if (pic_produit.Image != pic_produit.InitialImage) pic_produit.Image?.Dispose();
                     if (File.Exists(picPath))
                     {
                         pic_produit.Image = Image.FromFile(picPath.Replace('\\', Path.DirectorySeparatorChar));
@@ -461,6 +463,11 @@ namespace ZensaZa
 
                 tb_nom_client.Focus();
             }
+            else
+            {
+                // The checklist is kept, so the product of the checklist is chosen again.
+                cb_produits.SelectedIndex = lastSelectedMedicament;
+            }
         }
 
         /// <summary>
@@ -686,7 +693,7 @@ namespace ZensaZa
 
             // The timestamp prefix ("yyyy_MM_dd_HH_mm_ss_") keeps saves apart unless two for the
             // same product and patient fall in the same second.
-            fileName = commonStorage.Trim('\\') + "\\Documents\\" + category + "\\" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm_ss") + "_" + fileName;
+            fileName = commonStorage.TrimEnd('\\') + "\\Documents\\" + category + "\\" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm_ss") + "_" + fileName;
 
             // The validator name is empty when no validator was recognised.
             string validateurName = validateur == null ? "" : (validateur.firstname + " " + validateur.name);
@@ -810,7 +817,7 @@ namespace ZensaZa
                 yPosition += 5;
                 // The box allows 5 mm per line of the indication, counting lines by '\n'.
                 tf.DrawString(comments.Text, subTitleFont, PdfSharp.Drawing.XBrushes.Black, new PdfSharp.Drawing.XRect(10, yPosition, page.Width.Millimeter - 20, 5 * (comments.Text.Split('\n').Length)), PdfSharp.Drawing.XStringFormats.TopLeft);
-                yPosition = yPosition + 8;
+                yPosition = yPosition + 5 * (comments.Text.Split('\n').Length) + 3;
             }
 
             gfx.DrawString("Questionnaire rempli par : " + remplisseur, subTitleFont, PdfSharp.Drawing.XBrushes.Black, new PdfSharp.Drawing.XRect(10, yPosition, page.Width.Millimeter - 20, 5), PdfSharp.Drawing.XStringFormats.TopLeft);

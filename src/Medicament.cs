@@ -201,8 +201,8 @@ namespace ZensaZa
         /// <summary>
         /// Saves by replacing: all current steps and processes are soft-disabled, the medicine row
         /// is updated, then every in-memory process and step is inserted again with new ids. The
-        /// steps run without a transaction, so a failure part way can leave the medicine with no
-        /// active procedures. Returns false on error.
+        /// steps run in one transaction, so a failure part way leaves the medicine as it was.
+        /// Returns false on error.
         /// </summary>
         public bool update()
         {
@@ -211,17 +211,18 @@ namespace ZensaZa
             try
             {
 
+                db.execute("START TRANSACTION;");
                 // Steps are disabled before their processes, using the same medicament subquery.
                 sql = "UPDATE step SET disabled = true WHERE process IN (SELECT id FROM process WHERE medicament = '" + MySqlHelper.EscapeString(Id) + "');";
-                db.execute(sql);
+                if (db.execute(sql) == -1) throw new Exception(sql);
 
                 sql = "UPDATE process SET disabled = true WHERE medicament='" + MySqlHelper.EscapeString(Id) + "';";
-                db.execute(sql);
+                if (db.execute(sql) == -1) throw new Exception(sql);
 
                 // The image goes in as the @image parameter, so binary data is not inlined; Nom is
                 // not written here.
                 sql = "UPDATE medicament SET category = '" + MySqlHelper.EscapeString(category) + "', last_update=NOW(), age_min=" + age_min + ", image=@image WHERE id ='" + MySqlHelper.EscapeString(Id) + "';";
-                db.saveWithImage(sql, this.image);
+                if (db.saveWithImage(sql, this.image) == -1) throw new Exception(sql);
 
                 long processId, stepId;
                 // Positions are rewritten as 0, 1, 2 in list order, so the list order is the saved
@@ -236,20 +237,23 @@ namespace ZensaZa
 
                     // The returned insert id links the steps that follow to this new process row.
                     processId = db.execute(sql);
+                    if (processId == -1) throw new Exception(sql);
                     indexStep = 0;
                     foreach (Step s in p.steps)
                     {
                         sql = "INSERT INTO step (process, question, action, position, female, male) VALUES (" + processId +
                             ",'" + MySqlHelper.EscapeString(s.question) + "','" + MySqlHelper.EscapeString(s.action) + "'," + indexStep + "," + s.only_female + "," + s.only_male + ");";
-                        db.execute(sql);
+                        if (db.execute(sql) == -1) throw new Exception(sql);
                         indexStep++;
                     }
                     indexProcess++;
                 }
+                if (db.execute("COMMIT;") == -1) throw new Exception("COMMIT;");
                 return true;
             }
             catch (Exception e)
             {
+                db.execute("ROLLBACK;");
                 Tools.sendEmail("support zensaZa", "support@vendor.example", "Erreur ligne 169 Medicament.cs", e.Message + e.StackTrace);
             }
             finally
@@ -323,11 +327,8 @@ namespace ZensaZa
                     }
                     rdr.Close();
 
-                    // The result of update is ignored, so a failed copy of the procedures still
-                    // returns m.
-                    m.update();
-
-                    return m;
+                    // A failed copy of the procedures returns null, as a failed insert does.
+                    return m.update() ? m : null;
                 }
             }
             catch (Exception e)

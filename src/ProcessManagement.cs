@@ -318,7 +318,7 @@ namespace ZensaZa
                     pan_process.Visible = false;
                     bt_add_medicament.Focus();
                 }
-                bt_delete_box.Visible = tabs.TabCount > 1; //Don't delete the indication of end and the informations bloc
+                bt_delete_box.Visible = tabs.SelectedIndex < tabs.TabCount - 2; //Don't delete the indication of end and the informations bloc
                 pic_produit.Visible = true;
                 bt_copy.Visible = true;
                 // Loading the medicine above sets the age, the category and the bloc name, and
@@ -479,6 +479,8 @@ namespace ZensaZa
                 tb_question.Text = "";
                 chk_only_female.Checked = false;
                 chk_only_male.Checked = false;
+                // A pending edit belongs to the bloc shown before, so the next validation adds a step.
+                stepPositionEditing = -1;
             }
         }
 
@@ -647,7 +649,7 @@ namespace ZensaZa
             {
                 return;
             }
-            if (lst_steps.SelectedCells[0].RowIndex == 0) //Already at the top place
+            if (lst_steps.SelectedCells.Count == 0 || lst_steps.SelectedCells[0].RowIndex == 0) //No step selected, or already at the top place
             {
                 return;
             }
@@ -678,8 +680,8 @@ namespace ZensaZa
             {
                 return;
             }
-            // The last row cannot move down.
-            if (lst_steps.SelectedCells[0].RowIndex == lst_steps.Rows.Count - 1)
+            // No step selected, or the last row, which cannot move down.
+            if (lst_steps.SelectedCells.Count == 0 || lst_steps.SelectedCells[0].RowIndex == lst_steps.Rows.Count - 1)
             {
                 return; 
             }
@@ -794,7 +796,7 @@ namespace ZensaZa
                 tabs.TabPages.RemoveAt(posit);
                 // Selects the previous bloc, or the first one when the deleted bloc was first.
                 tabs.SelectedIndex = Math.Max(0, posit - 1);
-                bt_delete_box.Visible = tabs.TabCount > 1;
+                bt_delete_box.Visible = tabs.SelectedIndex < tabs.TabCount - 2;
                 dirty = true;
             }
         }
@@ -882,6 +884,8 @@ namespace ZensaZa
                         // gone.
                         actualMedicament.processes[tabs.SelectedIndex].steps.RemoveAt(lst_steps.SelectedRows[0].Index);
                         lst_steps.Rows.RemoveAt(lst_steps.SelectedRows[0].Index);
+                        // Indices shift when a row goes, so a pending edit position would point at another step.
+                        stepPositionEditing = -1;
                         dirty = true;
                     }
                 }

@@ -112,7 +112,10 @@ namespace ZensaZa
             byte[] pData = blob;
 
             mStream.Write(pData, 0, Convert.ToInt32(pData.Length));
-            Bitmap bm = new Bitmap(mStream, false);
+            // GDI+ reads a bitmap's stream for as long as the bitmap lives: a copy is returned, so
+            // the stream can go.
+            Bitmap bm;
+            using (Bitmap streamed = new Bitmap(mStream, false)) bm = new Bitmap(streamed);
 
             mStream.Dispose();
             return bm;
@@ -213,9 +216,9 @@ namespace ZensaZa
                 {
                     if (line.StartsWith("commonStorage="))
                     {
-                        if (Directory.Exists(line.Split('=')[1]))
+                        if (Directory.Exists(line.Split(new[] { '=' }, 2)[1]))
                         {
-                            result[1] = line.Split('=')[1];
+                            result[1] = line.Split(new[] { '=' }, 2)[1];
                         }
                         else
                         {
@@ -316,9 +319,9 @@ namespace ZensaZa
                 {
                     if (line.StartsWith("commonStorage="))
                     {
-                        if (Directory.Exists(line.Split('=')[1]))
+                        if (Directory.Exists(line.Split(new[] { '=' }, 2)[1]))
                         {
-                            result[1] = line.Split('=')[1];
+                            result[1] = line.Split(new[] { '=' }, 2)[1];
                         }
                         else
                         {

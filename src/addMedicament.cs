@@ -34,16 +34,18 @@ namespace ZensaZa
             }
             Db db = new Db();
             // On vérifie si ce nom se trouve déjà dans la base
-            MySqlDataReader dataReader = db.select("SELECT nom FROM medicament WHERE LOWER(nom) LIKE '" + MySqlHelper.EscapeString(tb_nom.Text.ToLower()) + "'");
+            MySqlDataReader dataReader = db.select("SELECT nom FROM medicament WHERE LOWER(nom) = '" + MySqlHelper.EscapeString(tb_nom.Text.ToLower()) + "'");
             // Both sides are lowered, so "ABC" and "abc" count as the same name.
             if (dataReader.Read())
             {
                 // Le nom existe déjà
                 dataReader.Close();
+                db.close();
                 MessageBox.Show("Ce nom de produit existe déjà, vous devez en entrer un qui soit unique", "Doublon", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
             dataReader.Close();
+            db.close();
             // Nothing is inserted here. OK only tells the caller that the name from getNom passed
             // both checks.
             DialogResult = DialogResult.OK;

@@ -291,7 +291,7 @@ namespace ZensaZa.Tests
             {
                 Product("Cdb Ordre");
                 Machine.Sql("INSERT INTO step (process, question, action, position) SELECT p.id, 'Allergie ?', 'Non', 1 FROM process p JOIN medicament m ON p.medicament = m.id WHERE m.nom = 'Cdb Ordre'");
-                var ui = Ui.Run(() =>
+                Action move = () =>
                 {
                     var pm = new ProcessManagement(new User { isSuperUser = true });
                     pm.Show();
@@ -300,8 +300,15 @@ namespace ZensaZa.Tests
                     Pick(pm, 0);
                     Press(pm, "bt_down");
                     Done(pm);
-                }, DialogResult.Yes);
+                };
+                // A save that the database refuses part way (here at the steps) leaves the product as it was.
+                string before = Stored("Cdb Ordre");
+                Machine.Sql("CREATE TRIGGER cdb_refuse BEFORE INSERT ON step FOR EACH ROW SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'Refusé'");
+                try { Ui.Run(move, DialogResult.Yes); }
+                finally { Machine.Sql("DROP TRIGGER cdb_refuse"); }
+                Assert.Equal(before, Stored("Cdb Ordre"));
 
+                var ui = Ui.Run(move, DialogResult.Yes);
                 Assert.Equal(new[] { "Vous n'avez pas sauvé vos dernières modifications.\nVoulez-vous les sauver ?" }, ui.Messages);
                 Assert.EndsWith(" / 0|Allergie ?|Non|0|0;0|Enceinte ?|Non|1|0", Stored("Cdb Ordre"));
             }
@@ -314,7 +321,7 @@ namespace ZensaZa.Tests
         [Fact]
         public void FixedBlocsCannotBeRenamedMovedOrDeletedAndClosingOffersToSave()
         {
-            bool locked = false;
+            bool locked = false, lockedOnceAlone = false;
             try
             {
                 var ui = Ui.Run(() =>
@@ -322,16 +329,37 @@ namespace ZensaZa.Tests
                     var pm = new ProcessManagement(new User { isSuperUser = true });
                     pm.Show();
                     Press(pm, "bt_add_medicament");
-                    Ui.Field<TabControl>(pm, "tabs").SelectedIndex = 1;
+                    // The new product's question bloc has no step yet: moving a step does nothing.
+                    Press(pm, "bt_up");
+                    Press(pm, "bt_down");
+                    TabControl tabs = Ui.Field<TabControl>(pm, "tabs");
+                    tabs.SelectedIndex = 1;
                     locked = Ui.Field<TextBox>(pm, "tb_nom_bloc").ReadOnly && !new[] { "bt_bloc_left", "bt_bloc_right", "bt_delete_box" }.Any(b => Ui.Field<Button>(pm, b).Visible);
                     Press(pm, "bt_delete_box");
                     AddStep(pm, "Conseiller un suivi", "", false, false);
+                    // An edit left pending is dropped when its step is deleted or another bloc is chosen: the next text is a new step.
+                    Pick(pm, 1);
+                    Press(pm, "bt_edit");
+                    Pick(pm, 0, -1);
+                    Press(pm, "bt_delete_steps");
+                    AddStep(pm, "Allergies connues", "", false, false);
+                    Pick(pm, 0);
+                    Press(pm, "bt_edit");
+                    tabs.SelectedIndex = 2;
+                    AddStep(pm, "Pas d'alcool", "", false, false);
+                    // Once the only question bloc is deleted, the end bloc that is then chosen stays locked.
+                    tabs.SelectedIndex = 0;
+                    Press(pm, "bt_delete_box");
+                    lockedOnceAlone = !Ui.Field<Button>(pm, "bt_delete_box").Visible;
+                    Press(pm, "bt_delete_box");
                     Done(pm);
-                }, (Action<Form>)(f => Name(f, "Cdb Fixe")), DialogResult.Yes);
+                }, (Action<Form>)(f => Name(f, "Cdb Fixe")), DialogResult.Yes, DialogResult.Yes, DialogResult.Yes);
 
                 Assert.True(locked);
-                Assert.Equal(new[] { "Vous n'avez pas sauvé vos dernières modifications.\nVoulez-vous les sauver ?" }, ui.Messages);
-                Assert.EndsWith("1|Indications de fin||0;2|Informations complémentaires||1 / 1|Délivrer le médicament avec la posologie usuelle||0|0;1|Conseiller un suivi||0|0", Stored("Cdb Fixe"));
+                Assert.True(lockedOnceAlone);
+                Assert.Equal(new[] { "Voulez-vous supprimer la question: \"Délivrer le médicament avec la posologie usuelle\" ?", "Voulez-vous vraiment supprimer ce bloc ()",
+                    "Vous n'avez pas sauvé vos dernières modifications.\nVoulez-vous les sauver ?" }, ui.Messages);
+                Assert.EndsWith("0|Indications de fin||0;1|Informations complémentaires||1 / 0|Conseiller un suivi||0|0;0|Allergies connues||0|0;1|Pas d'alcool||0|0", Stored("Cdb Fixe"));
             }
             finally
             {

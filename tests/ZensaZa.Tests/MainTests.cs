@@ -1,4 +1,5 @@
 using Microsoft.Data.Sqlite;
+using System.Text.RegularExpressions;
 
 namespace ZensaZa.Tests
 {
@@ -80,6 +81,7 @@ namespace ZensaZa.Tests
             {
                 User user = Filler(machine);
                 string id = AddProduct("Âge" + Tag, "B-", 16, null, Steps);
+                string other = AddProduct("Autre" + Tag, "B-", 0, null, Steps);
                 try
                 {
                     var ui = Open(machine, user, main =>
@@ -111,10 +113,14 @@ namespace ZensaZa.Tests
                         Oui(main, 1);
                         Assert.False(Ui.Field<RichTextBox>(main, "comments").Visible || Ui.Field<TextBox>(main, "tb_validateur_email").Visible);
                         Assert.True(Find(main, oui[3]).Visible);
-                    }, DialogResult.OK);
-                    Assert.Equal(new[] { "Vous devez entrer le nom, prénom, le genre et la date de naissance du client avant de pouvoir continuer" }, ui.Messages);
+                        // Another product, refused so as to keep the checklist: the chosen product stays the checklist's.
+                        Pick(main, "Autre" + Tag);
+                        Assert.Equal("Âge" + Tag, ((Medicament)Ui.Field<ComboBox>(main, "cb_produits").SelectedItem).Nom);
+                    }, DialogResult.OK, DialogResult.No);
+                    Assert.Equal(new[] { "Vous devez entrer le nom, prénom, le genre et la date de naissance du client avant de pouvoir continuer",
+                        "Vous allez perdre les données, voulez-vous tout de même changer de produit ?" }, ui.Messages);
                 }
-                finally { RemoveProduct(id); }
+                finally { RemoveProduct(id); RemoveProduct(other); }
             }
         }
 
@@ -171,7 +177,7 @@ namespace ZensaZa.Tests
                     Open(machine, user, main =>
                     {
                         Finish(main, "Rapport" + Tag);
-                        Validate(main, "", "9876", "Douleurs au dos");
+                        Validate(main, "", "9876", "Douleurs au dos\ndepuis hier\nsurtout la nuit");
                         Ui.Call(main, "bt_print_Click", null, EventArgs.Empty);
                     });
                     string pdf = Directory.GetFiles(Path.Combine(machine.Common, "Documents", "netCare")).Single();
@@ -182,6 +188,10 @@ namespace ZensaZa.Tests
                     foreach (string part in new[] { "Rapport de processus Rapport" + Tag, "Muster Hans", "Question commune", "Question homme", "Douleurs au dos", "Questionnaire rempli par : Prénom Nomremplisseur", "Questionnaire validé par : Prénom Nomvalidateur" })
                         Assert.Contains(part, text);
                     Assert.DoesNotContain("Question femme", text);
+                    // What follows the indication starts below its last line.
+                    var words = Regex.Matches(Run("pdftotext", "-bbox \"" + pdf + "\" -"), "yMin=\"([\\d.]+)\" xMax=\"[\\d.]+\" yMax=\"([\\d.]+)\">([^<]*)<").Cast<Match>().ToList();
+                    Func<Match, int, double> at = (word, edge) => double.Parse(word.Groups[edge].Value, System.Globalization.CultureInfo.InvariantCulture);
+                    Assert.True(at(words.First(m => m.Groups[3].Value == "rempli"), 1) >= words.Where(m => new[] { "dos", "hier", "nuit" }.Contains(m.Groups[3].Value)).Max(m => at(m, 2)));
                     Assert.Matches("pdfaid:part[^0-9]*3", Run("pdfinfo", "-meta \"" + pdf + "\""));
                 }
                 finally
