@@ -139,10 +139,10 @@ namespace ZensaZa
             var hash = new Rfc2898DeriveBytes(password, salt, 100000);
             byte[] hashBytes = hash.GetBytes(hashLength);
 
-            // 36 = 16 salt + 20 hash bytes, which base64 turns into 48 characters.
-            byte[] fullHash = new byte[36];
-            Array.Copy(salt, 0, fullHash, 0, 16);
-            Array.Copy(hashBytes, 0, fullHash, 16, 20);
+            // 16 salt + 20 hash bytes, which base64 turns into 48 characters.
+            byte[] fullHash = new byte[saltSize + hashLength];
+            Array.Copy(salt, 0, fullHash, 0, saltSize);
+            Array.Copy(hashBytes, 0, fullHash, saltSize, hashLength);
 
             return Convert.ToBase64String(fullHash);
         }
@@ -272,15 +272,15 @@ namespace ZensaZa
         {
             try
             {
-                using (var readerOfflineHoldtemplate = select("SELECT value FROM software_version ORDER BY date DESC LIMIT 1;"))
+                using (var reader = select("SELECT value FROM software_version ORDER BY date DESC LIMIT 1;"))
                 {
-                    if (readerOfflineHoldtemplate != null)
+                    if (reader != null)
                     {
-                        if (readerOfflineHoldtemplate.Read())
+                        if (reader.Read())
                         {
                             // The newest row by date wins. Commas become dots, so "2,5" compares
                             // as 2.5.
-                            return readerOfflineHoldtemplate[0].ToString().Replace(",", ".");
+                            return reader[0].ToString().Replace(",", ".");
                         }
                     }
                 }
