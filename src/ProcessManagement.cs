@@ -169,8 +169,8 @@ namespace ZensaZa
 
                 //Code to remember the 16 last used colors (visible in the window when clicking on the color button next time)
                 int[] lastColor = colorDialog1.CustomColors;
-                int intColor = Tools.RGBtoInt(int.Parse(actualMedicament.processes[tabs.SelectedIndex].color.ToString().Split(',')[0]), int.Parse(actualMedicament.processes[tabs.SelectedIndex].color.ToString().Split(',')[1]), int.Parse(actualMedicament.processes[tabs.SelectedIndex].color.ToString().Split(',')[2]));
-                if (!colorDialog1.CustomColors.Contains(Tools.RGBtoInt(int.Parse(actualMedicament.processes[tabs.SelectedIndex].color.ToString().Split(',')[0]), int.Parse(actualMedicament.processes[tabs.SelectedIndex].color.ToString().Split(',')[1]), int.Parse(actualMedicament.processes[tabs.SelectedIndex].color.ToString().Split(',')[2]))))
+                int intColor = Tools.RGBtoInt(int.Parse(actualMedicament.processes[tabs.SelectedIndex].color.Split(',')[0]), int.Parse(actualMedicament.processes[tabs.SelectedIndex].color.Split(',')[1]), int.Parse(actualMedicament.processes[tabs.SelectedIndex].color.Split(',')[2]));
+                if (!colorDialog1.CustomColors.Contains(intColor))
                 {
 
                     // The color goes into the first slot still holding 16777215. If no slot holds
@@ -835,9 +835,9 @@ namespace ZensaZa
             if (actualMedicament != null)
             {
                 int positionbase = tabs.SelectedIndex; //In the processes and tab index -1 correspond to question bloc (last wich is not displayed) so we get correface actual index of the tabs
-                Process tabPage = actualMedicament.processes[positionbase];
+                Process bloc = actualMedicament.processes[positionbase];
                 actualMedicament.processes.RemoveAt(positionbase);
-                actualMedicament.processes.Insert(positionbase + 1, tabPage); //We move it
+                actualMedicament.processes.Insert(positionbase + 1, bloc); //We move it
                 // Only the process list is reordered. Going through -1 and then positionbase makes
                 // tabs_SelectedIndexChanged reload the bloc now stored at positionbase. The last
                 // assignment then selects and reloads the moved bloc at its new index.
@@ -853,9 +853,9 @@ namespace ZensaZa
             if (actualMedicament != null)
             {
                 int positionbase = tabs.SelectedIndex;
-                Process tabPage = actualMedicament.processes[positionbase];
+                Process bloc = actualMedicament.processes[positionbase];
                 actualMedicament.processes.RemoveAt(positionbase);
-                actualMedicament.processes.Insert(positionbase - 1, tabPage);
+                actualMedicament.processes.Insert(positionbase - 1, bloc);
                 tabs.SelectedIndex = -1;
                 tabs.SelectedIndex = positionbase;
                 tabs.SelectedIndex = positionbase - 1;
