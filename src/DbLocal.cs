@@ -179,8 +179,7 @@ namespace ZensaZa
         if (cmd.ExecuteNonQuery() == 1)
         {          
           cmd = new SqliteCommand("select last_insert_rowid()", con);
-          long lastRowId = (long)cmd.ExecuteScalar();
-          return lastRowId;
+          return (long)cmd.ExecuteScalar();
         }
         Tools.sendEmail("support zensaZa", "info@vendor.example", "Erreur ligne 89 DbLocal.cs", string.Join(',', fields) + string.Join(',', values));
       }
@@ -470,7 +469,7 @@ namespace ZensaZa
 
     public List<Medicament> getMedicamentsFromCategory(string category)
     {
-      List<Medicament> medicaments = new List<Medicament>(); ;
+      List<Medicament> medicaments = new List<Medicament>();
 
       Db db = new Db();
       byte[] image = null;
@@ -513,14 +512,14 @@ namespace ZensaZa
               pid = reader["pid"].ToString();
               medicaments[i].processes.Add(new Process(medicaments[i].processes.Count, reader["pid"].ToString()));
             }
-            int idproLocation = medicaments[i].processes.Count - 1;
-            medicaments[i].processes[idproLocation].name = reader["pname"].ToString();
-            medicaments[i].processes[idproLocation].color = reader["pcolor"].ToString();
-            medicaments[i].processes[idproLocation].position = int.Parse(reader["pposition"].ToString());
-            medicaments[i].processes[idproLocation].is_additionnal_informations = Tools.sqliteBool(reader["is_additionnal_informations"].ToString());
+            int index = medicaments[i].processes.Count - 1;
+            medicaments[i].processes[index].name = reader["pname"].ToString();
+            medicaments[i].processes[index].color = reader["pcolor"].ToString();
+            medicaments[i].processes[index].position = int.Parse(reader["pposition"].ToString());
+            medicaments[i].processes[index].is_additionnal_informations = Tools.sqliteBool(reader["is_additionnal_informations"].ToString());
             if (!reader["sid"].ToString().Equals(""))
             { //found new step
-              medicaments[i].processes[idproLocation].steps.Add(new Step(reader["sid"].ToString(), reader["question"].ToString(), reader["action"].ToString(), reader["sposition"].ToString(), Tools.sqliteBool(reader["female"].ToString()), Tools.sqliteBool(reader["male"].ToString())));
+              medicaments[i].processes[index].steps.Add(new Step(reader["sid"].ToString(), reader["question"].ToString(), reader["action"].ToString(), reader["sposition"].ToString(), Tools.sqliteBool(reader["female"].ToString()), Tools.sqliteBool(reader["male"].ToString())));
             }
           }
           reader.Close();
