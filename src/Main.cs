@@ -163,7 +163,7 @@ namespace ZensaZa
                 pan_process.Visible = cb_produits.SelectedIndex >= 0;
                 if (pan_process.Visible)
                 {
-                    lab_nom_produit.Text = (cb_produits.SelectedItem as Medicament).Nom.ToString();
+                    lab_nom_produit.Text = (cb_produits.SelectedItem as Medicament).Nom;
                     // The product image is Images\<Id>.png; when it is absent, the picture box is
                     // hidden.
                     string picPath = commonStorage + "\\Images\\" + (cb_produits.SelectedItem as Medicament).Id + ".png";

@@ -109,9 +109,8 @@ namespace ZensaZa
         public static Bitmap ByteToImage(byte[] blob)
         {
             MemoryStream mStream = new MemoryStream();
-            byte[] pData = blob;
 
-            mStream.Write(pData, 0, Convert.ToInt32(pData.Length));
+            mStream.Write(blob, 0, blob.Length);
             // GDI+ reads a bitmap's stream for as long as the bitmap lives: a copy is returned, so
             // the stream can go.
             Bitmap bm;
@@ -123,8 +122,7 @@ namespace ZensaZa
 
         public static int RGBtoInt(int r, int g, int b)
         {
-            int rgbColor = r | (g << 8) | (b << 16);
-            return rgbColor;
+            return r | (g << 8) | (b << 16);
         }
 
         public static bool sqliteBool(string value)
